@@ -18,7 +18,7 @@ public class BtnTakePicture : MonoBehaviour {
 	/// </summary>
 	IEnumerator ScreenShot(){
 		if(isTaking){
-			string path = Application.persistentDataPath + "/Screenshot.pngs";
+			string path = Application.persistentDataPath + "/Screenshot.png";
 			Debug.Log("IMAGE PATH: " + path);
 			Application.CaptureScreenshot(path); 
 			EtceteraAndroid.saveImageToGallery(path, "Screenshot.png");
