@@ -100,6 +100,7 @@ namespace UnityEngine {
 		internal readonly List<Component> components = new List<Component>();
 		public readonly Transform transform;
 		bool active = true;
+		internal bool destroyed;
 		string objectName;
 
 		public override string name { get => objectName; set => objectName = value; }
@@ -153,6 +154,7 @@ namespace UnityEngine {
 			transform.parent = null;
 			foreach (Transform child in transform.children.ToList()) child.gameObject.Remove();
 			EngineLoop.objects.Remove(this);
+			destroyed = true;
 		}
 	}
 
@@ -188,11 +190,11 @@ namespace UnityEngine {
 				m.started = moved = true;
 				Call(m, "Start");
 			}
-			foreach (MonoBehaviour m in live.Where(m => m.enabled && objects.Contains(m.gameObject))) Call(m, "Update");
+			foreach (MonoBehaviour m in live.Where(m => m.enabled && !m.gameObject.destroyed)) Call(m, "Update");
 			foreach (var c in coroutines.ToList()) {
 				if (c.routine.Current is WWW request && !request.isDone) continue;
 				moved = true;
-				if (!objects.Contains(c.owner.gameObject) || !c.routine.MoveNext()) coroutines.Remove(c);
+				if (c.owner.gameObject.destroyed || !c.routine.MoveNext()) coroutines.Remove(c);
 			}
 			return moved;
 		}
