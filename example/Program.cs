@@ -9,7 +9,6 @@ using UnityEngine;
 
 public static class Program {
 
-	static Transform uiRoot;
 	static readonly Font regular = new Font("Regular");
 	static readonly Font bold = new Font("Bold");
 
@@ -118,7 +117,7 @@ public static class Program {
 	// wired to their targets, and the prefabs that the panels copy.
 	public static void Build(string teamId) {
 		EngineLoop.Reset();
-		uiRoot = Obj("UI Root", null);
+		Transform uiRoot = Obj("UI Root", null);
 		Transform prefabs = Obj("Prefabs", uiRoot, false);
 
 		StateMachine machine = Add<StateMachine>("StateMachine", uiRoot);
