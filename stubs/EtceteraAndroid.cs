@@ -1,6 +1,7 @@
-// Stand-in for the EtceteraAndroid phone plug-in: dialogs and the photo album are the phone's, so
-// it prints what the phone would show or save.
+// Stand-in for the EtceteraAndroid phone plug-in: dialogs are the phone's, so it prints what the
+// phone would show; the photo album is a folder beside the app's data.
 using System;
+using System.IO;
 
 public static class EtceteraAndroid {
 	public static void showAlert(string title, string message, string positiveButton) {
@@ -13,5 +14,7 @@ public static class EtceteraAndroid {
 
 	public static void saveImageToGallery(string pathToPhoto, string title) {
 		Console.WriteLine("SAVE TO GALLERY: " + pathToPhoto + " as " + title);
+		string album = Directory.CreateDirectory(Path.Combine(UnityEngine.Application.persistentDataPath, "Album")).FullName;
+		File.Copy(pathToPhoto, Path.Combine(album, title), true);
 	}
 }

@@ -165,10 +165,12 @@ namespace UnityEngine {
 	public static class EngineLoop {
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new List<(MonoBehaviour, IEnumerator)>();
+		internal static readonly List<Action> endOfFrame = new List<Action>();
 
 		public static void Reset() {
 			objects.Clear();
 			coroutines.Clear();
+			endOfFrame.Clear();
 			Time.time = 0;
 		}
 
@@ -179,7 +181,8 @@ namespace UnityEngine {
 			return true;
 		}
 
-		// One frame: Start for components not yet started, Update for active ones, then coroutines.
+		// One frame: Start for components not yet started, Update for active ones, coroutines, then
+		// what waits for the end of the frame.
 		// Returns whether anything started or a coroutine moved on.
 		public static bool Frame(float deltaTime) {
 			Time.deltaTime = deltaTime;
@@ -196,6 +199,8 @@ namespace UnityEngine {
 				moved = true;
 				if (c.owner.gameObject.destroyed || !c.routine.MoveNext()) coroutines.Remove(c);
 			}
+			foreach (Action action in endOfFrame.ToList()) action();
+			endOfFrame.Clear();
 			return moved;
 		}
 

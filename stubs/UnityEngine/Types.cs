@@ -79,6 +79,7 @@ namespace UnityEngine {
 
 		public static void OpenURL(string url) => Console.WriteLine("OPEN URL: " + url);
 
-		public static void CaptureScreenshot(string path) => File.WriteAllBytes(path, blankPng);
+		// As on the phone, the file is written at the end of the frame.
+		public static void CaptureScreenshot(string path) => EngineLoop.endOfFrame.Add(() => File.WriteAllBytes(path, blankPng));
 	}
 }
