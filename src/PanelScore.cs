@@ -66,7 +66,11 @@ public class PanelScore : MonoBehaviour
     {
         foreach (ScorePrefab t in elements)
         {
-            Destroy(t.gameObject);
+            // A refused list leaves empty slots from its bad record on.
+            if (t != null)
+            {
+                Destroy(t.gameObject);
+            }
         }
 
         int teamCount = Regex.Matches(list, ";").Count;

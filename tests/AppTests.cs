@@ -152,6 +152,9 @@ public class AppTests : IDisposable {
 		PanelScore.instance.GenerateList("Holdet,FF0000,Skolen;");
 		Assert.Contains("ERROR! Teams list is invalid!", output.ToString());
 		Assert.Null(PanelScore.instance.elements[0]);
+		Program.Press("BtnGame");
+		Program.Press("BtnMenuScore");
+		Assert.Equal(5, PanelScore.instance.elements.Length);
 	}
 
 	[Fact]
