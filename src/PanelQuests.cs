@@ -10,6 +10,9 @@ public class PanelQuests : MonoBehaviour
     public string[] questNames = new string[24];
     public string[] questFeedback = new string[72];
 
+    // The progress before the latest scan; its upload puts it back if it fails.
+    private string progressBeforeScan;
+
     private void Awake()
     {
         instance = this;
@@ -154,6 +157,7 @@ public class PanelQuests : MonoBehaviour
     public string UpdateString(int quest, int value)
     {
         Debug.Log("[Quest: " + quest + " Value: " + value + " ]");
+        progressBeforeScan = Backend.team.progress;
 
         if (quest > 17)
         {
@@ -352,6 +356,7 @@ public class PanelQuests : MonoBehaviour
         WWW feedRequest = new WWW("http://game.example/app/editstring.aspx", form);
 
         Debug.Log("Updating Quest String with " + Backend.team.progress);
+        string previous = progressBeforeScan;
 
         yield return feedRequest;
 
@@ -362,10 +367,19 @@ public class PanelQuests : MonoBehaviour
             EtceteraAndroid.showAlert("Hovsa...",
                                           "Survival Skills kunne ikke få adgang til instagram. Tjek om du har internet og prøv igen.",
                                           "Ok!");
+            // Unless a later scan has changed it since, the progress goes back to what the server has.
+            if (Backend.team.progress == sProgress)
+            {
+                Backend.team.progress = previous;
+            }
         }
         else
         {
-            Backend.team.progress = sProgress;
+            // An older upload that finishes after a later scan leaves that scan's progress alone.
+            if (previous == progressBeforeScan)
+            {
+                Backend.team.progress = sProgress;
+            }
             Debug.Log(feedRequest.text);
         }
     }

@@ -10,12 +10,19 @@ using Xunit;
 // Runs the game server stand-in on this machine for the whole run; the app reaches it through
 // http_proxy, as with the README's start command.
 public class ServerFixture : IDisposable {
-	readonly WebApplication server;
+	WebApplication server;
+	string url = "http://127.0.0.1:0";
 
 	public ServerFixture() {
-		server = GameServer.Create(new[] { "--urls", "http://127.0.0.1:0" });
+		Run();
+		Environment.SetEnvironmentVariable("http_proxy", url);
+	}
+
+	// Starts the server again at the same address, with the data files' teams.
+	public void Run() {
+		server = GameServer.Create(new[] { "--urls", url });
 		server.StartAsync().Wait();
-		Environment.SetEnvironmentVariable("http_proxy", server.Urls.First());
+		url = server.Urls.First();
 	}
 
 	public void Dispose() => server.StopAsync().Wait();
@@ -29,8 +36,12 @@ public class AppCollection : ICollectionFixture<ServerFixture> {
 public class AppTests : IDisposable {
 	readonly StringWriter output = new StringWriter();
 	readonly TextWriter console = Console.Out;
+	readonly ServerFixture server;
 
-	public AppTests() => Console.SetOut(output);
+	public AppTests(ServerFixture server) {
+		this.server = server;
+		Console.SetOut(output);
+	}
 
 	public void Dispose() => Console.SetOut(console);
 
@@ -221,6 +232,18 @@ public class AppTests : IDisposable {
 		Assert.Contains("ALERT Ny sidequest: Sidequest 1 er nu åben.", output.ToString());
 		Program.Press("BtnMenuScore");
 		Assert.Equal("680000900000000000100000", Backend.teams.Single(t => t.name == "Mågerne").progress);
+	}
+
+	[Fact]
+	public void FailedUploadPutsTheScanBack() {
+		Start("1003", "BtnGame", "BtnMenuCamera");
+		server.Dispose();
+		Scan("EUDQsey483");
+		server.Run();
+		Assert.Contains("ALERT Hovsa...", output.ToString());
+		Assert.Equal(new string('0', 24), Backend.team.progress);
+		Scan("EUDQsey483");
+		Assert.Contains("tilmeldt questen. Held og lykke", PanelQR.instance.lbResult.text);
 	}
 
 	[Fact]
