@@ -280,12 +280,12 @@ public class StateMachine : MonoBehaviour {
 					TweenPosition.Begin(ContGame.gameObject, .35f, new Vector3(-3200, 0, 0)).animationCurve = curve;
 					break;
 			}
-			// The AR panel is ended only after the new view's setup has run, and only when leaving
-			// Game3D for another game state.
+			// The AR panel is ended only after the new view's setup has run, when leaving Game3D for
+			// another game state; leaving it for another section is handled below.
 			if(currentState == State.Game3D && newState != State.Game3D){
 				PanelAR.instance.End();
 			}
-			else if(currentState == State.NewsList){
+			else if((int)currentState / 10 == 2){
 				PanelNews.instance.End ();
 			}
 			
@@ -296,6 +296,18 @@ public class StateMachine : MonoBehaviour {
 			}
 			else{
 				ContBG.PlayReverse();
+			}
+		}
+		
+		// Leaving Game3D for a section other than the game ends the AR panel and reverses the
+		// background tween; leaving the news section ends the news panel.
+		if((int)newState < 50){
+			if(currentState == State.Game3D){
+				PanelAR.instance.End();
+				ContBG.PlayReverse();
+			}
+			else if((int)currentState / 10 == 2 && (int)newState / 10 != 2){
+				PanelNews.instance.End();
 			}
 		}
 		

@@ -325,5 +325,12 @@ public class AppTests : IDisposable {
 		Assert.False(PanelAR.instance.house.activeSelf);
 		Assert.False(PanelAR.instance.arEnabled);
 		Assert.False(PanelAR.instance.arCamera.activeSelf);
+		Program.Press("BtnMenuScore");
+		Program.Press("ScoreEntry(Clone)");
+		Program.Press("BtnSwitchAR");
+		StateMachine.instance.SwitchState(StateMachine.State.Start);
+		Assert.False(PanelAR.instance.house.activeSelf);
+		Assert.False(PanelAR.instance.arEnabled);
+		Assert.Equal(StateMachine.instance.ContBG.from, StateMachine.instance.ContBG.value);
 	}
 }
