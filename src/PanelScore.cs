@@ -32,31 +32,31 @@ public class PanelScore : MonoBehaviour
     public IEnumerator FetchList()
     {
 
-        WWWForm validationForm = new WWWForm();
+        WWWForm form = new WWWForm();
 
-        int randomID = (int)Mathf.RoundToInt(Random.Range(10000, 99999));
+        int randomID = Mathf.RoundToInt(Random.Range(10000, 99999));
 
-        validationForm.AddField("tokenid", "" + randomID);
-        validationForm.AddField("token", Token.Md5Sum("" + randomID));
+        form.AddField("tokenid", "" + randomID);
+        form.AddField("token", Token.Md5Sum("" + randomID));
 
 
-        WWW validationRequest = new WWW("http://game.example/app/allteams.aspx", validationForm);
+        WWW listRequest = new WWW("http://game.example/app/allteams.aspx", form);
 
-        yield return validationRequest;
+        yield return listRequest;
 
-        if (!string.IsNullOrEmpty(validationRequest.error))
+        if (!string.IsNullOrEmpty(listRequest.error))
         {
-            Debug.Log("SERVER ERROR: " + validationRequest.error);
+            Debug.Log("SERVER ERROR: " + listRequest.error);
         }
         else
         {
-            if (validationRequest.text.StartsWith("error"))
+            if (listRequest.text.StartsWith("error"))
             {
-                Debug.Log("SERVER ERROR: " + validationRequest.text);
+                Debug.Log("SERVER ERROR: " + listRequest.text);
             }
             else
             {
-                GenerateList(validationRequest.text);
+                GenerateList(listRequest.text);
             }
         }
     }
@@ -159,12 +159,12 @@ public class PanelScore : MonoBehaviour
 
                 elements[i] = t.gameObject.GetComponent<ScorePrefab>();
 
-                UISprite x = t.gameObject.GetComponent<UISprite>();
-                x.rightAnchor.target = this.gameObject.transform;
-                x.leftAnchor.target = this.gameObject.transform;
-                x.leftAnchor.absolute = 0;
-                x.rightAnchor.absolute = 0;
-                x.ResetAnchors();
+                UISprite sprite = t.gameObject.GetComponent<UISprite>();
+                sprite.rightAnchor.target = this.gameObject.transform;
+                sprite.leftAnchor.target = this.gameObject.transform;
+                sprite.leftAnchor.absolute = 0;
+                sprite.rightAnchor.absolute = 0;
+                sprite.ResetAnchors();
 
             }
             else
@@ -250,16 +250,9 @@ public class PanelScore : MonoBehaviour
         {
             rankingList = new int[sortedList.Length];
 
-            int[] rl = new int[sortedList.Length];
-            System.Array.Copy(
-                                sortedList, rl, sortedList.Length
-                                );
-
-
-
             for (int i = 0; i < rankingList.Length; i++)
             {
-                rankingList[rl[i]] = i;
+                rankingList[sortedList[i]] = i;
             }
         }
 
