@@ -188,7 +188,7 @@ public class PanelQuests : MonoBehaviour
             {
                 if (Backend.team.progress[quest] == '9')
                 {
-                    ReplaceAtIndex(quest, ("" + value * 2 * 1)[0]);
+                    ReplaceAtIndex(quest, ("" + value * 2)[0]);
 
                     if (quest == 10)
                     {
@@ -345,30 +345,30 @@ public class PanelQuests : MonoBehaviour
 
 
 
-    public IEnumerator UploadProgress(string sProgress, int id = 0)
+    public IEnumerator UploadProgress(string progress, int id = 0)
     {
         WWWForm form = new WWWForm();
         form.AddField("teamid", Backend.team.id);
-        form.AddField("score", sProgress);
+        form.AddField("score", progress);
         form.AddField("questid", id);
         form.AddField("token", Token.Md5Sum(Backend.team.id));
 
-        WWW feedRequest = new WWW("http://game.example/app/editstring.aspx", form);
+        WWW uploadRequest = new WWW("http://game.example/app/editstring.aspx", form);
 
         Debug.Log("Updating Quest String with " + Backend.team.progress);
         string previous = progressBeforeScan;
 
-        yield return feedRequest;
+        yield return uploadRequest;
 
 
-        if (!string.IsNullOrEmpty(feedRequest.error))
+        if (!string.IsNullOrEmpty(uploadRequest.error))
         {
-            Debug.Log(feedRequest.error);
+            Debug.Log(uploadRequest.error);
             EtceteraAndroid.showAlert("Hovsa...",
                                           "Survival Skills kunne ikke få adgang til instagram. Tjek om du har internet og prøv igen.",
                                           "Ok!");
             // Unless a later scan has changed it since, the progress goes back to what the server has.
-            if (Backend.team.progress == sProgress)
+            if (Backend.team.progress == progress)
             {
                 Backend.team.progress = previous;
             }
@@ -378,9 +378,9 @@ public class PanelQuests : MonoBehaviour
             // An older upload that finishes after a later scan leaves that scan's progress alone.
             if (previous == progressBeforeScan)
             {
-                Backend.team.progress = sProgress;
+                Backend.team.progress = progress;
             }
-            Debug.Log(feedRequest.text);
+            Debug.Log(uploadRequest.text);
         }
     }
 
