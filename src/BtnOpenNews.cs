@@ -18,7 +18,7 @@ public class BtnOpenNews : MonoBehaviour {
 		
 			// The state switches first, then the article fields are filled from Backend.news at
 			// id. The id must be a valid index.
-			image.mainTexture = Backend.news[id].image as Texture;
+			image.mainTexture = Backend.news[id].image;
 			headline.text = Backend.news[id].headline;
 			text.text = Backend.news[id].text;
 			date.text = Backend.news[id].date;
